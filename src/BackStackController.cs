@@ -50,6 +50,7 @@ public class BackStackController : MonoBehaviour
         // Check if back key is pressed
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            PopScene();
         }
     }
 

@@ -79,6 +79,17 @@ namespace IAP
             {
                 Debug.Log("IAP already initialized...");
             }
+            if (Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                PaymentManager.OnStoreKitInitComplete += OnStoreKitInitCompleteHandler;
+                PaymentManager.OnTransactionComplete += OnAppleTransactionComplete;
+                for (int i = 0; i < iOSProductIDs.Count; i++)
+                {
+                    Singleton<PaymentManager>.Instance.AddProductId(iOSProductIDs[i]);
+                }
+                Singleton<PaymentManager>.Instance.LoadStore();
+                return;
+            }
             if (androidSKUs == null ||
                 androidSKUs.Count == 0 ||
                 androidIAPSecret == null ||
