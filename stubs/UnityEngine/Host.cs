@@ -28,7 +28,7 @@ namespace UnityEngine
         internal static float time;
         internal static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly List<KeyValuePair<MonoBehaviour, IEnumerator>> routines = new List<KeyValuePair<MonoBehaviour, IEnumerator>>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static HashSet<KeyCode> down = new HashSet<KeyCode>();
         static HashSet<KeyCode> pressed = new HashSet<KeyCode>();
         static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
@@ -92,7 +92,7 @@ namespace UnityEngine
                 else if (!(r.Value.Current is AsyncOperation op) || op.isDone)
                     if (!Step(r.Value)) routines.Remove(r);
             }
-            foreach (Object o in doomed.ToArray()) Object.DestroyImmediate(o);
+            foreach (GameObject g in doomed.ToArray()) Object.DestroyImmediate(g);
             doomed.Clear();
             if (pendingLoad != null)
             {

@@ -26,19 +26,18 @@ namespace UnityEngine
         public override int GetHashCode() => base.GetHashCode();
 
         /// <summary>Copies a GameObject with its children and components; references inside the original lead inside the copy.</summary>
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
+        public static GameObject Instantiate(GameObject original, Transform parent)
         {
-            GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject copy = Copy(source, map);
-            copy.name = source.name + "(Clone)";
+            GameObject copy = Copy(original, map);
+            copy.name = original.name + "(Clone)";
             foreach (Component c in map.Values.OfType<Component>())
                 for (Type t = c.GetType(); t != typeof(Object); t = t.BaseType)
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (f.GetValue(c) is Object o && map.TryGetValue(o, out Object inside))
                             f.SetValue(c, inside);
             copy.transform.SetParent(parent);
-            return (T)map[original];
+            return copy;
         }
 
         static GameObject Copy(GameObject source, Dictionary<Object, Object> map)
@@ -63,16 +62,11 @@ namespace UnityEngine
         }
 
         /// <summary>Destroys the object at the end of the frame.</summary>
-        public static void Destroy(Object obj) => Host.doomed.Add(obj);
+        public static void Destroy(GameObject obj) => Host.doomed.Add(obj);
 
         /// <summary>Destroys the object at once, children included.</summary>
-        public static void DestroyImmediate(Object obj)
+        public static void DestroyImmediate(GameObject go)
         {
-            if (!(obj is GameObject go))
-            {
-                obj.destroyed = true;
-                return;
-            }
             if (go.destroyed) return;
             GameObject[] tree = go.Subtree().ToArray();
             foreach (GameObject g in tree) g.destroyed = true;
@@ -83,7 +77,7 @@ namespace UnityEngine
             go.transform.Attach(null);
         }
 
-        public static void DontDestroyOnLoad(Object target) => ((target as GameObject) ?? ((Component)target).gameObject).kept = true;
+        public static void DontDestroyOnLoad(GameObject target) => target.kept = true;
 
         /// <summary>The first component of that type on an active object.</summary>
         public static T FindObjectOfType<T>() where T : Object =>
@@ -198,7 +192,7 @@ namespace UnityEngine
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent { get => parentTransform; set => SetParent(value); }
+        public Transform parent => parentTransform;
         public Transform root => parent is null ? this : parent.root;
         public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
