@@ -72,7 +72,7 @@ namespace UnityEngine
         public float fieldOfView = 60f;
 
         /// <summary>The active camera tagged MainCamera.</summary>
-        public static Camera main => Host.Objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+        public static Camera main => GameObject.all.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
             .Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null);
     }
 
