@@ -20,7 +20,7 @@ public class BackStackController : MonoBehaviour
         {
             if (_instance == null)
             {
-                _instance = new BackStackController();
+                _instance = new GameObject("BackStackController").AddComponent<BackStackController>();
             }
 
             return _instance;

@@ -61,7 +61,7 @@ public class GamePlayController : MonoBehaviour
     public void AddKill()
     {
         killCount++;
-        if (killCount >= UIManager.SharedInstance.CurrentSelectedLevel * 2 + 1)
+        if (killCount == UIManager.SharedInstance.CurrentSelectedLevel * 2 + 1)
         {
             // Game is complete, you won!
             Invoke("OnGameWin", 3.0f);

@@ -168,6 +168,12 @@ public class JobTests : GameTest
         Assert.Equal(2, PlayerPrefs.GetInt("_lvlUnlocked_0"));
         Assert.Equal(0f, Time.timeScale);
         Assert.Equal(1, Printed("Interstitial at LevelClear"));
+
+        // Kills past the number needed, within the delay, win no second time once the next level starts.
+        Do("press Clear Restart", "wait 0.1", "send GamePlayController AddKill", "send GamePlayController AddKill",
+            "send GamePlayController AddKill", "send GamePlayController AddKill", "wait 3.1", "press Play Next", "wait 0.1");
+        Assert.False(Shown("LevelClearMenu"));
+        Assert.Equal(2, PlayerPrefs.GetInt("_lvlUnlocked_0"));
     }
 
     [Fact]
@@ -385,6 +391,11 @@ public class JobTests : GameTest
         Assert.True(Shown("LevelsMenu") && !Shown("ModeSelectionMenu"));
         Do("send BackStackController Replace ModeSelectionMenu", "send BackStackController PushScene GamePausedMenu", "key Escape");
         Assert.True(Shown("GamePausedMenu") && Shown("ModeSelectionMenu") && !Shown("LevelsMenu"));
+
+        // Asked for before the scene's own controller wakes, the shared controller still keeps the stack.
+        Restart(() => Assert.NotNull(BackStackController.SharedInstance));
+        Do("send BackStackController PushScene ModeSelectionMenu", "send BackStackController PushScene LevelsMenu", "key Escape");
+        Assert.True(Shown("ModeSelectionMenu") && !Shown("LevelsMenu"));
     }
 
     [Fact]
