@@ -171,8 +171,7 @@ public class RateUs : MonoBehaviour
         }
         else
         {
-            string appId = "market://details?id=" + Configuration.SharedInstance.AndroidAppID;
-            Application.OpenURL(appId);
+            Application.OpenURL("market://details?id=" + Configuration.SharedInstance.AndroidAppID);
         }
         popup.SetActive(false);
         PlayerPrefs.SetInt("isRated", 1);
