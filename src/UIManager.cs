@@ -572,7 +572,7 @@ public int move;
 
 		if (move == 0 || move == 1)
 		{
-			Camera.main.gameObject.transform.position = Vector3.Lerp(Camera.main.transform.position, target[move].transform.position, Time.deltaTime * 1f);
+			Camera.main.transform.position = Vector3.Lerp(Camera.main.transform.position, target[move].position, Time.deltaTime * 1f);
 			Camera.main.transform.LookAt(GameObject.FindGameObjectWithTag("Player").transform.position);
 			Camera.main.fieldOfView = Mathf.Lerp(Camera.main.fieldOfView, fov, Time.deltaTime * 1f);
 		}

@@ -125,7 +125,7 @@ public class UserHeroSelection : MonoBehaviour
 
 			for (int i = 0; i < userHeroes.Length; i++)
 			{
-				userHeroes[i] = repoTransform.transform.GetChild(i).gameObject;
+				userHeroes[i] = repoTransform.GetChild(i).gameObject;
 			}
 		}
 	}
@@ -155,12 +155,12 @@ public class UserHeroSelection : MonoBehaviour
 		if (UserHeroController.SharedInstance.IsUserHeroUnlocked(selectedHero))
 		{
 			selectButton.interactable = true;
-			unlockButton.gameObject.SetActive(false);
+			unlockButton.SetActive(false);
 		}
 		else
 		{
 			selectButton.interactable = false;
-			unlockButton.gameObject.SetActive(true);
+			unlockButton.SetActive(true);
 
 			UserHeroMetadata meta = UserHeroController.SharedInstance.GetUserUnlockMeta(selectedHero);
 			// For Both and IAP this shows primaryUnlockValue with a "$" sign, even though that
