@@ -4,7 +4,7 @@ using StarterPack;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules and branches that the jobs rest on.</summary>
+/// <summary>The rules and branches that the game flow rests on.</summary>
 public class RuleTests : GameTest
 {
     [Fact]

@@ -5,8 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>One short test for each job in the game flow, played through the example's scenes.</summary>
-public class JobTests : GameTest
+/// <summary>One short test for each feature of the game flow, played through the example's scenes.</summary>
+public class GameFlowTests : GameTest
 {
     [Fact]
     public void StartsOnTheMainMenu()
